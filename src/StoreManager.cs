@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class StoreManager : MonoBehaviour
+{
+
+    public StoreManager()
+    {
+    }
+}
