@@ -51,7 +51,7 @@ public class PlayerSave : MonoBehaviour
             PlayerPrefs.SetInt("BS", 0);
             PlayerPrefs.SetInt("Benjis", 30);
             PlayerPrefs.SetString("Unlocks", "10000000000000000000"); //First Level Unlock
-            PlayerPrefs.SetString("Tutorials", "000000000000");
+            PlayerPrefs.SetString("Tutorials", "0000000000000");
 
             //GameSettings
             PlayerPrefs.SetInt("Jump", 0); //0 = gyro , 1 = touch
@@ -239,7 +239,7 @@ public class PlayerSave : MonoBehaviour
 
     public void ResetTutorials()
     {
-        tutorialsPlayed = "000000000000";
+        tutorialsPlayed = "0000000000000";
         PlayerPrefs.SetString("Tutorials", tutorialsPlayed);
     }
 }
