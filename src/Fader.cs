@@ -6,8 +6,7 @@ public class Fader : MonoBehaviour
 {
     public static Fader instance = null;
 
-    // Each screen is a panel; a hidden panel keeps its objects running but shows no graphic and
-    // takes no tap, so only the current screen's buttons can be tapped.
+    //Each screen is a panel: only the current screen's buttons can be tapped
     [SerializeField]
     private GameObject main;
     [SerializeField]
@@ -38,12 +37,10 @@ public class Fader : MonoBehaviour
     [SerializeField]
     private Image cover;
     [SerializeField]
-    private Image[] levelBackgrounds; //one per level, shown when the level is unlocked
+    private GameObject[] levelBackgrounds; //one per level, shown when the level is unlocked
 
     [SerializeField]
     private float fadeTime = 1f;
-
-    private bool backButtonShown;
 
     void Awake()
     {
@@ -53,81 +50,68 @@ public class Fader : MonoBehaviour
         }
     }
 
-    void Start()
+    //Every button sets the menu state to splash when it starts, so the screens are hidden once all of them have started
+    IEnumerator Start()
     {
+        yield return null;
         GameObject[] panels = { main, levelSelectionBackground, benjisBar, levelSelection1, levelSelection2, moreBenjis, store, settings, leaderBoard, pause, gameOver, uiText, tutorialBackButton };
         foreach (GameObject panel in panels)
         {
-            Show(panel, false);
+            panel.SetActive(false);
         }
-        cover.enabled = true;
+        UpdateBackgroundVisibility();
     }
 
     void Update()
     {
         //The tutorial's back button goes with the tutorial, so it never acts as the back of the screen beneath
-        if (backButtonShown && ButtonBehaviour.state != ButtonBehaviour.States.tutorial)
+        if (tutorialBackButton.activeSelf && ButtonBehaviour.state != ButtonBehaviour.States.tutorial)
         {
-            Show(tutorialBackButton, false);
-            backButtonShown = false;
+            tutorialBackButton.SetActive(false);
         }
-    }
-
-    private void Show(GameObject panel, bool visible)
-    {
-        foreach (Graphic graphic in panel.GetComponentsInChildren<Graphic>())
-        {
-            graphic.enabled = visible;
-        }
-        foreach (Collider collider in panel.GetComponentsInChildren<Collider>())
-        {
-            collider.enabled = visible;
-        }
-        UpdateBackgroundVisibility();
     }
 
     public void UpdateBackgroundVisibility()
     {
         for (int i = 0; i < levelBackgrounds.Length; i++)
         {
-            GameObject page = i < 10 ? levelSelection1 : levelSelection2;
-            levelBackgrounds[i].enabled = page.GetComponent<Image>().enabled && PlayerSave.instance.GetLevelUnlock(i) == 1;
+            levelBackgrounds[i].SetActive(PlayerSave.instance.GetLevelUnlock(i) == 1);
         }
     }
 
     public void LoadMain()
     {
-        Show(main, true);
+        main.SetActive(true);
     }
 
     public void UnloadMain()
     {
-        Show(main, false);
+        main.SetActive(false);
     }
 
     public void LoadLevelSelection1()
     {
-        Show(levelSelectionBackground, true);
-        Show(benjisBar, true);
-        Show(levelSelection1, true);
+        levelSelectionBackground.SetActive(true);
+        benjisBar.SetActive(true);
+        levelSelection1.SetActive(true);
     }
 
     public void UnloadLevelSelection1(bool background, bool benjis)
     {
-        Show(levelSelection1, false);
+        levelSelection1.SetActive(false);
         UnloadLevelSelectionShared(background, benjis);
     }
 
     public void LoadLevelSelection2()
     {
-        Show(levelSelectionBackground, true);
-        Show(benjisBar, true);
-        Show(levelSelection2, true);
+        levelSelectionBackground.SetActive(true);
+        benjisBar.SetActive(true);
+        levelSelection2.SetActive(true);
     }
 
     public void UnloadLevelSelection2(bool background, bool benjis)
     {
-        Show(levelSelection2, false);
+        levelSelection2.SetActive(false);
         UnloadLevelSelectionShared(background, benjis);
     }
 
@@ -135,89 +119,88 @@ public class Fader : MonoBehaviour
     {
         if (background)
         {
-            Show(levelSelectionBackground, false);
+            levelSelectionBackground.SetActive(false);
         }
         if (benjis)
         {
-            Show(benjisBar, false);
+            benjisBar.SetActive(false);
         }
     }
 
     public void LoadMoreBenjis()
     {
-        Show(levelSelectionBackground, true);
-        Show(moreBenjis, true);
+        levelSelectionBackground.SetActive(true);
+        moreBenjis.SetActive(true);
     }
 
     public void UnloadMoreBenjis(bool background)
     {
-        Show(moreBenjis, false);
+        moreBenjis.SetActive(false);
         if (background)
         {
-            Show(levelSelectionBackground, false);
+            levelSelectionBackground.SetActive(false);
         }
     }
 
     public void LoadStore()
     {
-        Show(store, true);
+        store.SetActive(true);
     }
 
     public void UnloadStore()
     {
-        Show(store, false);
+        store.SetActive(false);
     }
 
     public void LoadSettings()
     {
-        Show(settings, true);
+        settings.SetActive(true);
     }
 
     public void UnloadSettings()
     {
-        Show(settings, false);
+        settings.SetActive(false);
     }
 
     public void LoadLeaderBoard()
     {
-        Show(leaderBoard, true);
+        leaderBoard.SetActive(true);
     }
 
     public void UnloadLeaderBoard()
     {
-        Show(leaderBoard, false);
+        leaderBoard.SetActive(false);
     }
 
     public void LoadPause()
     {
         cover.enabled = true;
-        Show(pause, true);
+        pause.SetActive(true);
     }
 
     public void UnloadPause()
     {
-        Show(pause, false);
+        pause.SetActive(false);
     }
 
     public void UnloadGameOver()
     {
-        Show(gameOver, false);
+        gameOver.SetActive(false);
     }
 
     public void ShowUIText()
     {
-        Show(uiText, true);
+        uiText.SetActive(true);
     }
 
     public void HideUIText()
     {
-        Show(uiText, false);
+        uiText.SetActive(false);
     }
 
     public void EnableBackButton()
     {
-        Show(tutorialBackButton, true);
-        backButtonShown = true;
+        tutorialBackButton.SetActive(true);
     }
 
     //Run starts or resumes: the cover over the track fades away
@@ -231,7 +214,7 @@ public class Fader : MonoBehaviour
     {
         cover.enabled = true;
         yield return new WaitForSeconds(fadeTime);
-        Show(gameOver, true);
+        gameOver.SetActive(true);
         TutorialManager.instance.ShowRetry();
     }
 

@@ -26,9 +26,8 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public class Graphic : Behaviour { }
-    public class Text : Graphic { public string text = ""; }
-    public class Image : Graphic { }
+    public class Text : Behaviour { public string text = ""; }
+    public class Image : Behaviour { }
 }
 
 namespace UnityEngine.SceneManagement

@@ -29,6 +29,7 @@ namespace UnityEngine
             {
                 Component clone = (Component)c.MemberwiseClone();
                 clone.gameObject = copy;
+                clone.name = copy.name;
                 if (clone is Behaviour b) { b.awoken = false; b.started = false; }
                 copy.components.Add(clone);
             }
@@ -80,16 +81,13 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
-            T c = new T { gameObject = this };
+            T c = new T { gameObject = this, name = name };
             components.Add(c);
             Engine.Awaken(c);
             return c;
         }
 
         public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
-
-        public T[] GetComponentsInChildren<T>() where T : class =>
-            components.OfType<T>().Concat(transform.children.SelectMany(t => t.gameObject.GetComponentsInChildren<T>())).ToArray();
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
