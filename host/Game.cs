@@ -4,12 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text;
-using Assets.Scripts.UI;
-using SonicBloom.Koreo;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public partial class Game
@@ -113,7 +109,7 @@ public partial class Game
     private static string Rows(PlatformCreator track, float ballZ)
     {
         char[][] rows = Enumerable.Range(0, 8).Select(_ => "...".ToCharArray()).ToArray();
-        IEnumerable<GameObject> all = track.presentPlatforms.Concat(UnityEngine.Engine.Objects.Where(o => o.tag.StartsWith("Collectable")));
+        IEnumerable<GameObject> all = track.presentPlatforms.Concat(Engine.Objects.Where(o => o.tag.StartsWith("Collectable")));
         foreach (GameObject p in all)
         {
             int row = (int)Math.Floor((p.transform.position.z - ballZ + 1) / 2);

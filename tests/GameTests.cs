@@ -172,14 +172,21 @@ public class GameTests : IDisposable
         Assert.Contains("panels: level selection, benjis bar, level selection 1\n", Run("tap play", "tap 0", "wait 1", "swipe left", "wait 3", "tap level selection"));
     }
 
-    [Fact]
-    public void Orbs_AreCollectedWithTheirSounds()
+    // A run of level 0 on a track that stays straight, flat and whole.
+    private PlatformCreator StraightRun()
     {
         Save();
         Start();
         Run("tap play", "tap 0", "wait 0.2");
         PlatformCreator track = PlatformCreator.instance;
-        track.chance_laneChange = track.chance_shiftChange = track.chance_empty = track.chance_moving = 0;
+        track.chance_laneChange = track.chance_shiftChange = track.chance_empty = track.chance_moving = track.chance_collectable = 0;
+        return track;
+    }
+
+    [Fact]
+    public void Orbs_AreCollectedWithTheirSounds()
+    {
+        PlatformCreator track = StraightRun();
         track.chance_collectable = 10000;
         track.chance_collectablePlus = 0;
         string normal = Run("wait 6");
@@ -352,5 +359,32 @@ public class GameTests : IDisposable
         Run("tap play", "tap +", "tap 10", "wait 0.1");
         Assert.Equal("Level : X", LevelManager.instance.levelText.text);
         Assert.Equal(30, PlayerSave.instance.GetBenjis());
+    }
+
+    // The rows built from now on, each as the lanes of its platforms.
+    private int[][] NewRows(float seconds)
+    {
+        var before = PlatformCreator.instance.presentPlatforms.ToList();
+        Run("wait " + seconds);
+        return PlatformCreator.instance.presentPlatforms.Except(before).GroupBy(p => p.transform.position.z)
+            .Select(row => row.Select(p => (int)p.GetComponent<PlatformBehaviour>().lane).OrderBy(l => l).ToArray()).ToArray();
+    }
+
+    [Fact]
+    public void Track_NewRowsFollowTheLevelsChances()
+    {
+        PlatformCreator track = StraightRun();
+        track.chance_laneChange = 10000;
+        track.safeChange_lane = true;
+        int[][] kept = NewRows(0.5f);
+        Assert.NotEmpty(kept);
+        Assert.All(kept, row => Assert.Equal(1, row[1] - row[0]));
+        track.safeChange_lane = false;
+        int[][] moved = NewRows(0.5f);
+        Assert.All(moved, row => Assert.Single(row));
+        Assert.All(moved.Skip(1).Zip(moved), pair => Assert.NotEqual(pair.First[0], pair.Second[0]));
+        track.chance_laneChange = 0;
+        track.chance_empty = 10000;
+        Assert.Empty(NewRows(0.5f));
     }
 }

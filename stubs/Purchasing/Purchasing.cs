@@ -28,7 +28,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id, storeSpecificId;
-        public ProductType type;
     }
 
     public class Product
@@ -65,7 +64,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             string specific = storeIDs?.FirstOrDefault(p => p.Key == GooglePlay.Name).Value ?? id;
-            products.all.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = specific, type = type } });
+            products.all.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = specific } });
             return this;
         }
     }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30f;
         public static readonly List<string> log = new List<string>();
         public static readonly List<string> sounds = new List<string>();
-        public static int frameCount { get; private set; }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -26,6 +25,7 @@ namespace UnityEngine
         private static string sceneToLoad;
         private static bool loading;
         private static float fixedTime;
+        private static int frameCount;
 
         private class Routine { public MonoBehaviour owner; public IEnumerator body; public float wakeTime; public int frame; }
 

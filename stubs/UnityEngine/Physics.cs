@@ -52,14 +52,13 @@ namespace UnityEngine
     {
         public Transform transform;
         public Vector3 point;
-        public float distance;
     }
 
     public static class Physics
     {
         public static RaycastHit[] RaycastAll(Ray ray) =>
             Collider.Active().Select(c => (c, t: c.Hit(ray))).Where(h => h.t >= 0).OrderBy(h => h.t)
-                .Select(h => new RaycastHit { transform = h.c.transform, point = ray.origin + ray.direction * h.t, distance = h.t }).ToArray();
+                .Select(h => new RaycastHit { transform = h.c.transform, point = ray.origin + ray.direction * h.t }).ToArray();
     }
 
     public class Camera : Behaviour
