@@ -29,8 +29,8 @@ public class GameTests : IDisposable
     }
 
     // A save as PlayerSave writes it; every tutorial played unless told otherwise.
-    private void Save(int benjis = 30, string unlocks = "10000000000000000000", string tutorials = "1111111111111", int jump = 1) =>
-        File.WriteAllLines(prefs, new[] { "Initialized=1", "BS=0", "Benjis=" + benjis, "Unlocks=" + unlocks, "Tutorials=" + tutorials, "Jump=" + jump, "Down=1", "Music=1", "Fx=1", "Graphics=1" });
+    private void Save(int benjis = 30, string unlocks = "10000000000000000000", string tutorials = "1111111111111") =>
+        File.WriteAllLines(prefs, new[] { "Initialized=1", "BS=0", "Benjis=" + benjis, "Unlocks=" + unlocks, "Tutorials=" + tutorials, "Jump=1", "Down=1", "Music=1", "Fx=1", "Graphics=1" });
 
     private string Saved(string key) => File.ReadAllLines(prefs).First(l => l.StartsWith(key + "=")).Split('=')[1];
 
@@ -43,6 +43,17 @@ public class GameTests : IDisposable
     }
 
     private static Vector3 Ball => BallBehaviour.instance.transform.position;
+
+    // A run of level 0 on a track that stays straight, flat and whole.
+    private PlatformCreator StraightRun()
+    {
+        Save();
+        Start();
+        Run("tap play", "tap 0", "wait 0.2");
+        PlatformCreator track = PlatformCreator.instance;
+        track.chance_laneChange = track.chance_shiftChange = track.chance_empty = track.chance_moving = track.chance_collectable = 0;
+        return track;
+    }
 
     [Fact]
     public void Start_BuildsTheStageAndShowsTheMainMenuAfterTheIntro()
@@ -118,9 +129,7 @@ public class GameTests : IDisposable
     [Fact]
     public void Ball_JumpsBySwipeOrTiltAsSetAndFallsOffTheLanes()
     {
-        Save(jump: 1);
-        Start();
-        Run("tap play", "tap 0", "wait 0.5");
+        StraightRun();
         float ground = Ball.y;
         Run("swipe up");
         Assert.True(Ball.y > ground + 0.1f);
@@ -170,17 +179,6 @@ public class GameTests : IDisposable
         Assert.True(Ball.y > 0);
         Assert.Contains("panels: main\n", Run("swipe right", "wait 3", "tap main menu"));
         Assert.Contains("panels: level selection, benjis bar, level selection 1\n", Run("tap play", "tap 0", "wait 1", "swipe left", "wait 3", "tap level selection"));
-    }
-
-    // A run of level 0 on a track that stays straight, flat and whole.
-    private PlatformCreator StraightRun()
-    {
-        Save();
-        Start();
-        Run("tap play", "tap 0", "wait 0.2");
-        PlatformCreator track = PlatformCreator.instance;
-        track.chance_laneChange = track.chance_shiftChange = track.chance_empty = track.chance_moving = track.chance_collectable = 0;
-        return track;
     }
 
     [Fact]
