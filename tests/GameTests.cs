@@ -252,9 +252,9 @@ public class GameTests : IDisposable
         Assert.DoesNotContain("sounds:", silent);
         Run("tap reset tutorials");
         Assert.Equal("0000000000000", Saved("Tutorials"));
-        string restarted = Run("tap music", "wait 0.1");
+        Run("tap music");
         game = new Game();
-        restarted = Run("wait 3", "tap settings");
+        string restarted = Run("wait 3", "tap settings");
         Assert.Contains("Jump : gyro", restarted);
         Assert.Contains("Fx : off", restarted);
         Assert.Contains("music: \n", restarted);
