@@ -375,14 +375,20 @@ public class ButtonBehaviour : MonoBehaviour {
 			case States.gameover:
 				switch(id) {
 				case "retry":
+					// Retry starts the level that was chosen again, and pays its access as a level
+					// button does.
+					if(banker.HasAccess(levelManager.startLevel) != 2) {
+						animator.Animate(2);
+						break;
+					}
+					banker.BuyLevelAccess(levelManager.startLevel);
 					state = States.playing;
 					fader.UnloadGameOver();
 					ballB.ResetPosition();
 					ballB.Forward();
 					StartCoroutine(fader.FadeOut());
 					fader.ShowUIText();
-					// Retry always starts level 0, whatever level was being played.
-					levelManager.StartNewGame(0);
+					levelManager.StartNewGame(levelManager.startLevel);
 					musicManager.PlayMenuSound();
 					break;
 					

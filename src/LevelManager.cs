@@ -31,6 +31,8 @@ public class LevelManager : MonoBehaviour {
 
 	[HideInInspector]
 	public int level;
+	[HideInInspector]
+	public int startLevel;
 	private int maxLevel = 0;
 	public Text levelText;
 
@@ -205,6 +207,7 @@ public class LevelManager : MonoBehaviour {
 	public void StartNewGame(int lvl){
 		state = States.playing;
 		startedTime = Time.time;
+		startLevel = lvl;
 		level = lvl-1;
 		score = GiveAppropriateScore (lvl); 
 		collected = 0;
@@ -305,7 +308,8 @@ public class LevelManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Start score for a chosen level is lvl * 100000 for 0 to 19. Any other value gives 0.
+	/// Start score for a chosen level is the score just below its band in LevelChecker: lvl * 100000
+	/// for 0 to 11, then 2000000 for 12 and 2300000 to 2900000 for 13 to 19. Any other value gives 0.
 	/// </summary>
 	int GiveAppropriateScore(int lvl){
 		switch (lvl) {
@@ -334,21 +338,21 @@ public class LevelManager : MonoBehaviour {
 		case 11:
 			return 1100000;
 		case 12:
-			return 1200000;
+			return 2000000;
 		case 13:
-			return 1300000;
+			return 2300000;
 		case 14:
-			return 1400000;
+			return 2400000;
 		case 15:
-			return 1500000;
+			return 2500000;
 		case 16:
-			return 1600000;
+			return 2600000;
 		case 17:
-			return 1700000;
+			return 2700000;
 		case 18:
-			return 1800000;
+			return 2800000;
 		case 19:
-			return 1900000;
+			return 2900000;
 		default:
 			return 0;
 		}

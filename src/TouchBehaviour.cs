@@ -52,6 +52,8 @@ public class TouchBehaviour : MonoBehaviour
 				//on raycast les touches
 				Ray r =  Camera.main.ScreenPointToRay (touch.position);
 				RaycastHit[] hits = Physics.RaycastAll (r);
+				//le footprint de ce rayon, avant les objets touchés (vide s'il manque le sol)
+				groundHit = System.Array.Find (hits, h => h.transform.gameObject.tag == "Ground");
 
 				foreach (RaycastHit h in hits) 
 				{
@@ -93,7 +95,7 @@ public class TouchBehaviour : MonoBehaviour
 						if(touch.phase == TouchPhase.Canceled)
 						{
 							//OnTouchExit
-							touched.SendMessage("OnTouchExit", groundHit.point, SendMessageOptions.RequireReceiver);
+							touched.SendMessage("OnTouchExit", groundHit.point, SendMessageOptions.DontRequireReceiver);
 						}
 					}
 				}

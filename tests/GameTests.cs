@@ -169,12 +169,16 @@ public class GameTests : IDisposable
     [Fact]
     public void GameOver_AfterAFallOffersRetryMainMenuAndLevelSelection()
     {
-        Save();
+        Save(benjis: 10, unlocks: "11000000000000000000");
         Start();
-        string over = Run("tap play", "tap 0", "wait 1", "swipe left", "wait 3");
+        string over = Run("tap play", "tap 1", "wait 1", "swipe left", "wait 3");
         Assert.Contains("panels: game over, hud\nbuttons: retry | main menu | level selection | pause\n", over);
         Assert.True(int.Parse(Saved("BS")) > 0);
+        Assert.Contains("not enough benjis: Not enough benjis!", Run("tap retry"));
+        Banker.instance.AddBenjis(10);
         Assert.Contains("state : playing", Run("tap retry", "wait 1"));
+        Assert.Equal(1, LevelManager.instance.level);
+        Assert.Equal(0, PlayerSave.instance.GetBenjis());
         Assert.Equal(0f, Ball.x, 3);
         Assert.True(Ball.y > 0);
         Assert.Contains("panels: main\n", Run("swipe right", "wait 3", "tap main menu"));
@@ -352,10 +356,12 @@ public class GameTests : IDisposable
     [Fact]
     public void LevelButtons_StartAtTheLevelsScoreAndLevelTenShowsX()
     {
-        Save(benjis: 130, unlocks: new string('1', 20));
+        Save(benjis: 250, unlocks: new string('1', 20));
         Start();
         Run("tap play", "tap +", "tap 10", "wait 0.1");
         Assert.Equal("Level : X", LevelManager.instance.levelText.text);
+        Run("key escape", "tap quit", "wait 1", "tap play", "tap +", "tap 12", "wait 0.1");
+        Assert.Equal("Level : 12", LevelManager.instance.levelText.text);
         Assert.Equal(30, PlayerSave.instance.GetBenjis());
     }
 
