@@ -34,7 +34,7 @@ public class PlatformBehaviour : MonoBehaviour
         finalSpeed = speed * acceleration;
         if(levelManager.state != LevelManager.States.pause)
         {
-            transform.Translate(Vector3.back * finalSpeed * 1 * Time.deltaTime);
+            transform.Translate(Vector3.back * finalSpeed * Time.deltaTime);
         }
         
     }

@@ -85,8 +85,7 @@ public class PlayerSave : MonoBehaviour
     public void ModifyTutorial(int tutorialID, bool played)
     {
         int newValue = played ? 1 : 0;
-        string tutorialString = string.Empty;
-        tutorialString = tutorialsPlayed.Remove(tutorialID, 1);
+        string tutorialString = tutorialsPlayed.Remove(tutorialID, 1);
         string newEntry = newValue.ToString();
         tutorialString = tutorialString.Insert(tutorialID, newEntry);
         tutorialsPlayed = tutorialString;
@@ -160,8 +159,7 @@ public class PlayerSave : MonoBehaviour
     public bool GetTutorialPlayed(int tutorialID)
     {
         int result = (int)(char.GetNumericValue(tutorialsPlayed[tutorialID]));
-        bool finalResult = result == 1 ? true : false;
-        return finalResult;
+        return result == 1;
     }
     public int GetBenjis()
     {

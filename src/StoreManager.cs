@@ -2,8 +2,4 @@ using UnityEngine;
 
 public class StoreManager : MonoBehaviour
 {
-
-    public StoreManager()
-    {
-    }
 }
