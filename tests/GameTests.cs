@@ -1,5 +1,5 @@
-// One test a job of the game, driven through the start program's scenes and commands, then the
-// rules that the jobs rest on. The scripts share static state, so the tests run one at a time.
+// One test for each thing the game does, driven through the start program's scenes and commands,
+// then the rules those rest on. The scripts share static state, so the tests run one at a time.
 using System;
 using System.IO;
 using System.Linq;
